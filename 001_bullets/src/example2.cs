@@ -456,7 +456,7 @@ namespace bullets
             // bottom right.
             if (m_menuState)
             {
-                m_menuSprite.Begin(SpriteBlendMode.AlphaBlend);
+                m_menuSprite.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 Rectangle _destinationRectangle = new Rectangle();
                 _destinationRectangle.X = 0;
@@ -481,7 +481,7 @@ namespace bullets
             else
             {
                 // Background first so managers and player draw on top of it.
-                m_bgSprite.Begin(SpriteBlendMode.AlphaBlend);
+                m_bgSprite.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 Rectangle _destinationRectangle = new Rectangle();
                 _destinationRectangle.X = 0;
