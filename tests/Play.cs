@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -18,12 +19,15 @@ namespace bullets.Tests
     internal static class Play
     {
         /// <summary>
-        /// The game is left undisposed: disposing one closes MonoGame's OpenAL device for the
-        /// whole process, and the next game could play no cue.
+        /// Games are neither disposed, since that closes MonoGame's OpenAL device for the whole
+        /// process, nor let go, since a finalized one would tear its window down off this thread.
         /// </summary>
+        private static readonly List<Game1> started = new List<Game1>();
+
         public static Game1 Start(params string[] args)
         {
             Game1 game = new Game1(args);
+            started.Add(game);
             game.RunOneFrame();
             return game;
         }
