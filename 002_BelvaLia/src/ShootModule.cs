@@ -28,6 +28,7 @@ namespace BelvaLia
 
         public override void Initialize()
         {
+            base.Initialize();
             shootInterval = (FloatProperty)dynob.GetPropertyByName("shootInterval");
             position = (Vector2Property)dynob.GetPropertyByName("position");
         }

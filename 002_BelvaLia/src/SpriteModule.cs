@@ -42,6 +42,7 @@ namespace BelvaLia
 
         public override void Initialize()
         {
+            base.Initialize();
             position = (Vector2Property)dynob.GetPropertyByName("position");
             spriteRotation = dynob.GetPropertyByName("spriteRotation") as FloatProperty;
         }
