@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
 using BelvaLia;
 using Xunit;
 
@@ -72,6 +73,18 @@ namespace bullets.Tests
             Assert.Equal(0.005f + 0.001f, game.m_lgModParList[2].stepSizeSlow, 5);
             Assert.Equal(0.015f + 0.001f, game.m_lgModParList[2].stepSizeFast, 5);
             Assert.Equal(0.004f, game.m_lgModParList[1].stepSizeSlow);
+        }
+
+        [Fact]
+        public void Full_screen_key_toggles_once_per_press_however_long_it_is_held()
+        {
+            Game1 game = Play.Start();
+            Play.UpdateHolding(game, Keys.F, 16);
+            Play.UpdateHolding(game, Keys.F, 16);
+            Assert.False(game.Graphics.IsFullScreen);
+            Play.Update(game, 16);
+            Play.UpdateHolding(game, Keys.F, 16);
+            Assert.True(game.Graphics.IsFullScreen);
         }
 
         [Fact]

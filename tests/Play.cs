@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using BelvaLia;
 using bullets;
 using Xunit;
@@ -52,6 +53,15 @@ namespace bullets.Tests
         public static void Update(Game1 game, double milliseconds)
         {
             Call(game, "Update", Ms(milliseconds));
+        }
+
+        /// <summary>One Update with the key held, as MonoGame's keyboard state shows it.</summary>
+        public static void UpdateHolding(Game1 game, Keys key, double milliseconds)
+        {
+            List<Keys> held = (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            held.Add(key);
+            try { Update(game, milliseconds); }
+            finally { held.Remove(key); }
         }
 
         public static T Field<T>(Game1 game, string name)

@@ -84,6 +84,9 @@ namespace bullets
         /// </summary>
         private float m_autoFireElapsedTime;
 
+        // full screen key or shoulder held on the last update
+        private bool m_fullScreenKeyDown;
+
         // enemy points
         public int m_enemyPoints = 10;
 
@@ -236,34 +239,41 @@ namespace bullets
             // not game over
             gameOver = false;
 
-            // Sound
-            m_audioEngine = new AudioEngine(@"sound\bullet_audio.xgs");
-            m_waveBank = new WaveBank(m_audioEngine, @"sound\Wave Bank.xwb");
-            m_soundBank = new SoundBank(m_audioEngine, @"sound\Sound Bank.xsb");
+            // Sound, made on the first run only; a restart keeps the same banks.
+            if (m_audioEngine == null)
+            {
+                m_audioEngine = new AudioEngine(@"sound\bullet_audio.xgs");
+                m_waveBank = new WaveBank(m_audioEngine, @"sound\Wave Bank.xwb");
+                m_soundBank = new SoundBank(m_audioEngine, @"sound\Sound Bank.xsb");
+            }
 
             // highscore
             highScoreText = "";
 
-            // Must come after all fields are set, since base.Initialize triggers LoadContent on
-            // the first run.
+            // Must come after all fields are set, since base.Initialize triggers LoadContent, on
+            // the first run and on each restart.
             base.Initialize();
         }
         /// <summary>
-        /// LoadContent will be called once per game and is the place to load
+        /// LoadContent will be called at start and on each restart and is the place to load
         /// all of your content.
         /// </summary>
         protected override void LoadContent()
         {
-            spriteBatch = new SpriteBatch(base.GraphicsDevice);
+            // The sprite batches are made once; a restart re-runs LoadContent and keeps them.
+            if (spriteBatch == null)
+                spriteBatch = new SpriteBatch(base.GraphicsDevice);
             spriteFont = Content.Load<SpriteFont>("SpriteFont1");
 
             // load 
-            m_bgSprite = new SpriteBatch(base.GraphicsDevice);
+            if (m_bgSprite == null)
+                m_bgSprite = new SpriteBatch(base.GraphicsDevice);
             m_bgTexture169 = Content.Load<Texture2D>("dystopia");
             m_bgTexture43 = Content.Load<Texture2D>("dystopia.4.3");
 
             // board for starting
-            m_menuSprite = new SpriteBatch(base.GraphicsDevice);
+            if (m_menuSprite == null)
+                m_menuSprite = new SpriteBatch(base.GraphicsDevice);
             m_menuTexture169 = Content.Load<Texture2D>("startPage");
             m_menuTexture43 = Content.Load<Texture2D>("startPage4.3");
 
@@ -305,7 +315,7 @@ namespace bullets
         /// </summary>
         protected override void UnloadContent()
         {
-            // Content loaded in LoadContent is released; LoadContent is not re-run by a restart.
+            // Content loaded in LoadContent is released; a restart re-runs LoadContent instead.
             Content.Unload();
         }
 
@@ -320,13 +330,14 @@ namespace bullets
             if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Escape))
                 this.Exit();
 
-            // Checked every frame with no edge detection, so holding the key toggles the screen
-            // mode on each update.
-            if (GamePad.GetState(PlayerIndex.One).Buttons.LeftShoulder == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.F))
+            // Toggles once per press: holding the key or shoulder keeps the screen mode.
+            bool fullScreenKeyDown = GamePad.GetState(PlayerIndex.One).Buttons.LeftShoulder == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.F);
+            if (fullScreenKeyDown && !m_fullScreenKeyDown)
             {
                 Graphics.ToggleFullScreen();
                 SetScreenRation();
             }
+            m_fullScreenKeyDown = fullScreenKeyDown;
 
             // Start screen: B or Escape quits, A or S starts. Escape is already handled above.
             if (m_menuState)
@@ -431,7 +442,7 @@ namespace bullets
                 }
                 else if (GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Pressed || Keyboard.GetState().IsKeyDown(Keys.Back))
                 {
-                    // Restart reloads settings and rebuilds the managers, player and audio, then
+                    // Restart reloads settings and rebuilds the managers and player, then
                     // returns to the start screen. The session high score in saveGame is kept.
                     Initialize();
                     m_menuState = true;
