@@ -89,11 +89,11 @@ namespace BelvaLia
             // Invariant culture so "0.5" parses the same on any machine locale.
             NumberFormatInfo provider = CultureInfo.InvariantCulture.NumberFormat;
 
-            XmlAttributeCollection repaAttr = node.Attributes;
+            XmlAttributeCollection attributes = node.Attributes;
             // Only attributes present are changed; others keep their current values, so call
             // InitDefault first for a full set. Unknown names are ignored and malformed numbers
             // throw.
-            foreach (XmlAttribute attr in repaAttr)
+            foreach (XmlAttribute attr in attributes)
             {
                 switch (attr.Name)
                 {
@@ -150,10 +150,10 @@ namespace BelvaLia
     public class LinearGrammerModifier
     {
 
-        private static Random m_randomGenerator = new Random();
         /// <summary>
         /// Static Random is shared by all instances and is not thread-safe.
         /// </summary>
+        private static Random m_randomGenerator = new Random();
         private LGModPar par = new LGModPar();
 
         private float currentValue = 0.5f;

@@ -165,7 +165,7 @@ namespace bullets
         protected override void Initialize()
         {
             // Read from the viewport so the XML parsing and managers see the real size;
-            // SetScreenRation reads it again after content loads and after each toggle.
+            // SetScreenRatio reads it again after content loads and after each toggle.
             m_width = m_graphics.GraphicsDevice.Viewport.Width;
             m_height = m_graphics.GraphicsDevice.Viewport.Height;
 
@@ -280,14 +280,14 @@ namespace bullets
             // Anchored to the size at load time; it does not follow later resolution toggles.
             textPosition = new Vector2(m_width * 0.9f, m_height * 0.08f);
 
-            SetScreenRation();
+            SetScreenRatio();
         }
 
         /// <summary>
         /// Recomputes size and aspect ratio and picks the 16:9 or 4:3 textures. 1280x720 gives 1.78
         /// and uses the 16:9 set; 1280x1024 gives 1.25 and uses 4:3.
         /// </summary>
-        private void SetScreenRation()
+        private void SetScreenRatio()
         {
             m_width = m_graphics.GraphicsDevice.Viewport.Width;
             m_height = m_graphics.GraphicsDevice.Viewport.Height;
@@ -335,7 +335,7 @@ namespace bullets
             if (fullScreenKeyDown && !m_fullScreenKeyDown)
             {
                 Graphics.ToggleFullScreen();
-                SetScreenRation();
+                SetScreenRatio();
             }
             m_fullScreenKeyDown = fullScreenKeyDown;
 
@@ -483,10 +483,10 @@ namespace bullets
                 string highScoreMessage = "Highscore: " + saveGame.HiScore;
                 // Half the text size is used as the origin, so the text is centered on its
                 // position.
-                Vector2 pos2 = spriteFont.MeasureString(highScoreMessage) / 2;
+                Vector2 highScoreOrigin = spriteFont.MeasureString(highScoreMessage) / 2;
 
                 spriteBatch.DrawString(spriteFont, highScoreMessage, new Vector2(m_width * 0.9f, m_height * 0.95f),
-                                       Color.Red, 0, pos2, 1.0f, SpriteEffects.None, 0.5f);
+                                       Color.Red, 0, highScoreOrigin, 1.0f, SpriteEffects.None, 0.5f);
                 spriteBatch.End();
             }
             else
@@ -514,19 +514,19 @@ namespace bullets
                 spriteBatch.Begin();
 
                 string output = "Points: " + m_currentPoints.ToString() + "\nMultiplier: " + m_currentMultiplier;
-                Vector2 pos = spriteFont.MeasureString(output) / 2;
+                Vector2 pointsOrigin = spriteFont.MeasureString(output) / 2;
                 spriteBatch.DrawString(spriteFont, output, textPosition,
-                                       Color.White, 0, pos, 1.0f, SpriteEffects.None, 0.5f);
+                                       Color.White, 0, pointsOrigin, 1.0f, SpriteEffects.None, 0.5f);
 
                 if (gameOver)
                 {
-                    Vector2 pos2 = new Vector2(m_width * 0.3f, m_height * 0.5f);
+                    Vector2 gameOverPosition = new Vector2(m_width * 0.3f, m_height * 0.5f);
 
                     // Drawn with the points text's origin at double scale, so it is not centered
-                    // on pos2.
+                    // on gameOverPosition.
                     output= "YOU ARE DEAD!!! Please press X-Button." + highScoreText;
-                    spriteBatch.DrawString(spriteFont, output, pos2,
-                                  Color.Red, 0, pos, 2.0f, SpriteEffects.None, 0.5f);
+                    spriteBatch.DrawString(spriteFont, output, gameOverPosition,
+                                  Color.Red, 0, pointsOrigin, 2.0f, SpriteEffects.None, 0.5f);
 
                     // highscore
                     if (m_currentPoints > saveGame.HiScore)
