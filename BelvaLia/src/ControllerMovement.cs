@@ -55,19 +55,17 @@ namespace BelvaLia
                 pos.X -= xStep;
             }
 
-            keyState = Keyboard.GetState();
             if (keyState.IsKeyDown(Keys.Right))
             {
                 pos.X += xStep;
             }
 
-            keyState = Keyboard.GetState();
             if (keyState.IsKeyDown(Keys.Up))
             {
                 pos.Y -= yStep;
             }
 
-            if (Keyboard.GetState().IsKeyDown(Keys.Down))
+            if (keyState.IsKeyDown(Keys.Down))
             {
                 pos.Y += yStep;
             }
@@ -79,16 +77,14 @@ namespace BelvaLia
             {
                 // Full right deflection (1.0) at 15 ms moves 1/150, about 0.0067, close to the key
                 // step.
-                pos.X += speedfactor * (GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X / 150.0f);
+                pos.X += speedfactor * (joystickcoords.Left.X / 150.0f);
             }
 
-            joystick = GamePad.GetState(PlayerIndex.One);
-            joystickcoords = joystick.ThumbSticks;
             if (joystickcoords.Left.Y != 0.0f)
             {
                 // Subtracted because stick up is positive Y while screen Y grows downwards; scaled
                 // by screenRatio like the key step.
-                pos.Y -= speedfactor * (GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.Y / 150.0f) * screenRatio;
+                pos.Y -= speedfactor * (joystickcoords.Left.Y / 150.0f) * screenRatio;
             }
 
             //ensure that 0.03 <= pos.X && pos.Y <= 0.97

@@ -8,7 +8,7 @@ namespace BelvaLia
     /// <summary>
     /// This class is used in menu pages, this way a Modules can be switched on and off.
     /// </summary>
-    public class SwitchModuleAction : BelvaLia.IAction
+    public class SwitchModuleAction : IAction
     {
         /// <summary>
         /// Both modules must be non-null; Execute dereferences them.

@@ -161,7 +161,7 @@ namespace bullets
                 m_playerBullets.Remove(bullet);
                 // A pooled bullet must come back alive, or it would be collected again straight
                 // after reuse.
-                bullet.Dead = false; // dead = false
+                bullet.Dead = false;
                 m_bulletStack.Push(bullet);
             }
             // The same dead list is reused for enemy bullets, so it must be empty before that
@@ -184,7 +184,7 @@ namespace bullets
             foreach (Dynob bullet in m_deadList)
             {
                 m_enemyBullets.Remove(bullet);
-                bullet.Dead = false; // dead = false
+                bullet.Dead = false;
                 m_bulletStack.Push(bullet);
             }
             m_deadList.Clear();

@@ -46,7 +46,7 @@ namespace bullets
                 // them, so wiring added here is never rebuilt for pooled ships.
                 enemy = new Dynob();
 
-                SpriteModule enemyModule = new BelvaLia.SpriteModule();
+                SpriteModule enemyModule = new SpriteModule();
                 enemyModule.Name = "shipSprite";
                 enemy.AddModule(enemyModule);
 
