@@ -69,7 +69,7 @@ namespace bullets
         // Resolution
         public float m_screenRatio;
 
-        // Highcore
+        // Highscore
         SaveGame saveGame;
         private SpriteFont spriteFont;
         private SpriteBatch spriteBatch;
@@ -90,7 +90,7 @@ namespace bullets
         // enemy points
         public int m_enemyPoints = 10;
 
-        // settings parameter from settings.xml
+        // settings parameter from levels.xml
         public int m_numOfLevels;
         public int m_currentLevel;
         public int m_currentPoints;
@@ -297,7 +297,7 @@ namespace bullets
             {
                 ((ControllerMovement)m_player.PlayerDynob.GetModifierByName("controller")).ScreenRatio = m_screenRatio;
             }
-            if (m_width / m_height > 1.5f)
+            if (m_screenRatio > 1.5f)
             {
                 m_bgTexture = m_bgTexture169;
                 m_menuTexture = m_menuTexture169;
@@ -410,7 +410,7 @@ namespace bullets
                         {
                             m_soundBank.PlayCue("user_fire");
                             m_autoFireElapsedTime = 0;
-                            m_bulletManager.CreateBullet(new Vector2(m_playerPosition.Value.X, m_playerPosition.Value.Y), new Vector2(0, -1), Owner.USER, 0.001f);
+                            m_bulletManager.CreateBullet(m_playerPosition.Value, new Vector2(0, -1), Owner.USER, 0.001f);
                         }
                         m_player.SetRotation(0);
                     }
@@ -427,7 +427,7 @@ namespace bullets
                         {
                             m_soundBank.PlayCue("user_fire");
                             m_autoFireElapsedTime = 0;
-                            m_bulletManager.CreateBullet(new Vector2(m_playerPosition.Value.X, m_playerPosition.Value.Y), targetVelocity, Owner.USER, 0.001f);
+                            m_bulletManager.CreateBullet(m_playerPosition.Value, targetVelocity, Owner.USER, 0.001f);
                         }
 
                         // set rotation of player
@@ -475,7 +475,7 @@ namespace bullets
                 _destinationRectangle.Height = (int)m_height;
                 _destinationRectangle.Width = (int)m_width;
 
-                m_menuSprite.Draw(m_menuTexture, _destinationRectangle, null, Color.White, 0f, new Vector2(0, 0), SpriteEffects.None, 1f);
+                m_menuSprite.Draw(m_menuTexture, _destinationRectangle, null, Color.White, 0f, Vector2.Zero, SpriteEffects.None, 1f);
                 m_menuSprite.End();
 
                 spriteBatch.Begin();
@@ -500,7 +500,7 @@ namespace bullets
                 _destinationRectangle.Height = (int)m_height;
                 _destinationRectangle.Width = (int)m_width;
 
-                m_bgSprite.Draw(m_bgTexture, _destinationRectangle, null, Color.White, 0f, new Vector2(0, 0), SpriteEffects.None, 1f);
+                m_bgSprite.Draw(m_bgTexture, _destinationRectangle, null, Color.White, 0f, Vector2.Zero, SpriteEffects.None, 1f);
                 m_bgSprite.End();
 
                 // managers draw
